@@ -53,9 +53,9 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public bool activeSelf { get; private set; } = true;
+        private bool active = true;
 
-        public void SetActive(bool value) => activeSelf = value;
+        public void SetActive(bool value) => active = value;
 
         /// <summary>
         /// Adds a new component. Unity calls a component's Start before its first frame; the
@@ -83,7 +83,7 @@ namespace UnityEngine
 
         private void Collect<T>(List<T> found, bool includeInactive) where T : Component
         {
-            if (!includeInactive && !activeSelf)
+            if (!includeInactive && !active)
             {
                 return;
             }

@@ -126,6 +126,19 @@ public sealed class PluginTests : IDisposable
     }
 
     [Fact]
+    public void InactivePart_IsStillFoundForTheSkin()
+    {
+        SurvivorDef croco = Survivor("CrocoBody");
+        GameObject goo = Model(croco).transform.Find("Goo").gameObject;
+        goo.SetActive(false);
+
+        StartPlugin();
+        BodyCatalog.availability.MakeAvailable();
+
+        Assert.Same(goo, BodySkins(croco).Last().skinDefParams.gameObjectActivations[0].gameObject);
+    }
+
+    [Fact]
     public void BodyMissingFromCatalog_WarnsAndAddsTheOtherEightSkins()
     {
         BodyCatalog.SetBodyPrefabs(survivors.Select(survivor => survivor.bodyPrefab).Where(prefab => prefab.name != "ArsonistBody").ToArray());
