@@ -41,7 +41,7 @@ internal static class Helpers
 /// <summary>
 /// A skin field failed to build. Message is the field's label, and InnerException is what went wrong.
 /// </summary>
-public class FieldException : Exception
+internal class FieldException : Exception
 {
     public FieldException(string message, Exception innerException) : base(message, innerException)
     {
@@ -51,7 +51,7 @@ public class FieldException : Exception
 /// <summary>
 /// An entry of a skin field found nothing. Index is the entry's position in its array.
 /// </summary>
-public class ElementException : Exception
+internal class ElementException : Exception
 {
     public ElementException(int index, string message) : base(message)
     {

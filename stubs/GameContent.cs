@@ -1,6 +1,7 @@
 // The stand-in game's content: what the game has loaded by the time BepInEx starts a plug-in. It
 // registers the HGStandard shader with Addressables and builds the nine survivors that the plug-in
 // gives skins to, each with a model that holds a renderer for every part the plug-in looks up.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using RoR2.ContentManagement;
@@ -62,7 +63,7 @@ namespace RoR2
             BodyCatalog.SetBodyPrefabs(survivorDefs.Select(survivorDef => survivorDef.bodyPrefab).ToArray());
             BodyCatalog.availability = new ResourceAvailability();
             ContentManager.survivorDefs = survivorDefs.ToArray();
-            ContentManager.unlockableDefs = new UnlockableDef[0];
+            ContentManager.unlockableDefs = Array.Empty<UnlockableDef>();
         }
 
         /// <summary>A model under parent, with its parts and a skin controller holding the default skin.</summary>
