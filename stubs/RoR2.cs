@@ -91,13 +91,13 @@ namespace RoR2
 
     public class SkinDefParams : ScriptableObject
     {
-        // Unity hands a serialized array back empty, never null.
+        // Unity hands a serialized array back empty, never null; the example reads these three for the default skin.
         public GameObjectActivation[] gameObjectActivations = Array.Empty<GameObjectActivation>();
         public CharacterModel.RendererInfo[] rendererInfos = Array.Empty<CharacterModel.RendererInfo>();
         public MeshReplacement[] meshReplacements = Array.Empty<MeshReplacement>();
-        public CharacterModel.LightInfo[] lightReplacements = Array.Empty<CharacterModel.LightInfo>();
-        public MinionSkinReplacement[] minionSkinReplacements = Array.Empty<MinionSkinReplacement>();
-        public ProjectileGhostReplacement[] projectileGhostReplacements = Array.Empty<ProjectileGhostReplacement>();
+        public CharacterModel.LightInfo[] lightReplacements;
+        public MinionSkinReplacement[] minionSkinReplacements;
+        public ProjectileGhostReplacement[] projectileGhostReplacements;
 
         public struct GameObjectActivation
         {
