@@ -85,6 +85,9 @@ public sealed class PluginTests : IDisposable
             Assert.All(skinParams.meshReplacements, replacement => Assert.Contains(replacement.renderer, own));
             Assert.Contains(skinParams.rendererInfos, info => info.defaultMaterial != null);
             Assert.Contains(skinParams.meshReplacements, replacement => replacement.mesh != null);
+            Assert.Empty(skinParams.lightReplacements);
+            Assert.Empty(skinParams.minionSkinReplacements);
+            Assert.Empty(skinParams.projectileGhostReplacements);
         }
         Assert.NotSame(bodyController.skins[1], lobbyController.skins[1]);
         Assert.DoesNotContain("Warning", log.ToString());
