@@ -147,13 +147,11 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component { }
-
-    public class MonoBehaviour : Behaviour { }
+    public class MonoBehaviour : Component { }
 
     public class Renderer : Component { }
 
-    public class Light : Behaviour { }
+    public class Light : Component { }
 
     /// <summary>
     /// A bundle of assets. The stand-in reads a plain text bundle: one asset a line, its type and
