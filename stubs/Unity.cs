@@ -106,8 +106,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
-        public Transform transform => gameObject.transform;
-
         /// <summary>A component is named as its game object is.</summary>
         public override string name
         {
